@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Segmenter : MonoBehaviour {
+    public float Tripoints;
+
+}
