@@ -13,8 +13,12 @@ namespace UnityEngine
         public static string dataPath { get; set; }
         public static string version { get; set; } = "1.0";
         public static int loadedLevel => Engine.loadedLevel;
-        public static void LoadLevel(int index) => Engine.pendingLoad = index;
-        public static void LoadLevel(string name) => Engine.pendingLoad = Array.IndexOf(Engine.scenes, name);
+        public static void LoadLevel(int index)
+        {
+            if (index < 0 || index >= Engine.scenes.Length) Debug.Log("Scene with build index " + index + " couldn't be loaded");
+            else Engine.pendingLoad = index;
+        }
+        public static void LoadLevel(string name) => LoadLevel(Array.IndexOf(Engine.scenes, name));
         public static void Quit() => Engine.quit = true;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
