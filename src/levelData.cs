@@ -399,7 +399,7 @@ public class levelData : MonoBehaviour
 		if(rootFolder == null)
 			rootFolder = Application.dataPath;
 		// The picture goes into Resources/levelscreens, where the level select uses it.
-		Application.CaptureScreenshot(rootFolder + "/Resources/levelscreens/screen_index_" + levelIndex + ".png");
+		Application.CaptureScreenshot(Application.dataPath + "/Resources/levelscreens/screen_index_" + levelIndex + ".png");
 
 	}
 
