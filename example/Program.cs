@@ -73,7 +73,8 @@ public static class Program
             case "untrigger": Engine.Untrigger(Named(w[1]), Named(w[2])); break;
             case "show":
                 Console.WriteLine("scene " + Engine.scenes[Application.loadedLevel]);
-                foreach (GameObject g in Engine.SceneObjects().Where(g => g.name == w[1])) Show(g, "");
+                foreach (GameObject g in Engine.SceneObjects().Where(g => g.name == string.Join(" ", w.Skip(1))))
+                    Show(g, "");
                 break;
             default: throw new ArgumentException("unknown command");
         }
@@ -82,7 +83,10 @@ public static class Program
     /// <summary>Prints the object and its children as the player would see them.</summary>
     static void Show(GameObject g, string indent)
     {
-        Console.WriteLine(indent + g.name + (g.activeSelf ? "" : " (inactive)") + string.Concat(g.GetComponents<Component>().Select(Describe)));
+        float turn = g.transform.rotation.zAngle;
+        Console.WriteLine(indent + g.name + (g.activeSelf ? "" : " (inactive)") + " at " + g.transform.position
+            + (Math.Abs(turn) > 0.01f ? " turned " + turn.ToString("0.#", CultureInfo.InvariantCulture) + "°" : "")
+            + string.Concat(g.GetComponents<Component>().Select(Describe)));
         foreach (Transform child in g.transform) Show(child.gameObject, indent + "  ");
     }
 
@@ -94,10 +98,10 @@ public static class Program
         Button b => b.interactable ? " | button" + (Button.selected == b ? " selected" : "") : " | button not interactable",
         Slider s => " | slider " + s.value.ToString(CultureInfo.InvariantCulture),
         SkinnedMeshRenderer r => r.sharedMesh ? " | mesh " + r.sharedMesh.vertices.Length + " vertices, " + r.sharedMesh.triangles.Length / 3 + " triangles" : "",
-        SpriteRenderer r => " | sprite " + r.color + (r.enabled ? "" : " not drawn"),
+        SpriteRenderer r => " | sprite " + r.color + (r.enabled ? "" : " not drawn") + " tiling " + r.material.mainTextureScale,
         PolygonCollider2D p => " | polygon collider " + p.points.Length + " points" + (p.sharedMaterial ? " " + p.sharedMaterial.name : "") + (p.enabled ? "" : " off"),
         CircleCollider2D cc => " | circle collider" + (cc.enabled ? "" : " off"),
-        Rigidbody2D rb => " | body at " + (Vector2)rb.transform.position + " velocity " + rb.velocity + " mass " + rb.mass.ToString("0.###", CultureInfo.InvariantCulture)
+        Rigidbody2D rb => " | body velocity " + rb.velocity + " mass " + rb.mass.ToString("0.###", CultureInfo.InvariantCulture)
             + " gravity " + rb.gravityScale + (rb.isKinematic ? " kinematic" : "") + " layer " + rb.gameObject.layer,
         ParticleSystem ps => " | particles " + ps.particleCount + " emitted, " + ps.startColor,
         Animator a => " | animator down " + a.GetBool("down"),
