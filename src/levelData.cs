@@ -349,16 +349,16 @@ public class levelData : MonoBehaviour
 		// curLevelXml null.
 		for (int i=0; i <= checkXML.levelList.Count - 1; i++){
 			XmlNode curLevelXml = checkXML.doc.SelectSingleNode("//level[@id=" + i + "]");
-			curLevelXml.SelectSingleNode("won").InnerText = "999";
-			curLevelXml.SelectSingleNode("time").InnerText = "0";
-			curLevelXml.SelectSingleNode("objects").InnerText = "0";
+			curLevelXml.SelectSingleNode("won").InnerText = EncryptionHelper.encryptChiffre("999", checkXML.pw);
+			curLevelXml.SelectSingleNode("time").InnerText = EncryptionHelper.encryptChiffre("0", checkXML.pw);
+			curLevelXml.SelectSingleNode("objects").InnerText = EncryptionHelper.encryptChiffre("0", checkXML.pw);
 		}
 
 
 
 
-		// The reset values are encoded here with base64 only, while the per-level save path uses
-		// chiffre plus base64.
+		// The reset values, shifted by the chiffre above, are base64-encoded here, as every other
+		// writer encodes them.
 		checkXML.doc = schlussel64(checkXML.doc);
 		checkXML.doc.Save(w);
 		w.Close();
