@@ -84,7 +84,8 @@ public static class Program
     static void Show(GameObject g, string indent)
     {
         float turn = g.transform.rotation.zAngle;
-        Console.WriteLine(indent + g.name + (g.activeSelf ? "" : " (inactive)") + " at " + g.transform.position
+        Vector3 at = g.transform.position;
+        Console.WriteLine(indent + g.name + (g.activeSelf ? "" : " (inactive)") + (at.magnitude > 0 ? " at " + at : "")
             + (Math.Abs(turn) > 0.01f ? " turned " + turn.ToString("0.#", CultureInfo.InvariantCulture) + "°" : "")
             + string.Concat(g.GetComponents<Component>().Select(Describe)));
         foreach (Transform child in g.transform) Show(child.gameObject, indent + "  ");
