@@ -29,8 +29,9 @@ namespace UnityEngine
 
     public static class Time
     {
+        internal static double now;
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
+        public static float time => (float)now;
         public static float timeScale { get; set; } = 1;
     }
 
