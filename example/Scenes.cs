@@ -181,6 +181,7 @@ public static class Scenes
         Liner liner = Add<Liner>(linerObject);
         liner.parent = Shape();
         liner.physicmaterial = Materials();
+        liner.pointScale = 0.2f;
         liner.tankOBJ = tank.gameObject;
         liner.mat1OBJ = mats[0];
         liner.mat2OBJ = mats[1];

@@ -45,7 +45,7 @@ public class LevelTests
         Play.Frames(1);
         Engine.Mouse(new Vector3(2, 0, 0));
         Play.Frames(1);
-        Assert.Equal(0.985f, Play.Get<Image>("_tank").fillAmount, 3);
+        Assert.Equal(0.994f, Play.Get<Image>("_tank").fillAmount, 3);
         Engine.Mouse(new Vector3(3, 1, 0));
         Play.Frames(1);
         Engine.MouseButton(false);
