@@ -101,6 +101,7 @@ public class Buttons : MonoBehaviour {
 	
 	public void exitButton () {
 		
+		Time.timeScale = 1;
 		Application.LoadLevel ("levelSelection01");
 	}
 

@@ -288,7 +288,7 @@ public class Liner : MonoBehaviour {
             colliderPoints.Clear();
 
         }
-        else if (distance < .5f) //LineCollider
+        else if (distance < .5f && tempDotCount > 2) //LineCollider
         {
             alltris.Add(0);
             alltris.Add(1);

@@ -293,7 +293,7 @@ public class MenuLiner : MonoBehaviour
             rechtsTemp.Clear();
             colliderPoints.Clear();
         }
-        else if (distance < 0.5f)//close material
+        else if (distance < 0.5f && tempDotCount > 2)//close material
         {
 
             alltris.Add(0);

@@ -79,6 +79,17 @@ public class LevelTests
         Assert.Equal(7, shape.GetComponent<SkinnedMeshRenderer>().sharedMesh.vertices.Length);
         Assert.Equal(9, shape.GetComponent<PolygonCollider2D>().points.Length);
         Assert.Equal("1/5", Play.Text("_objects"));
+
+        Play.Stroke(0, 5, 0.4f, 5);
+        GameObject drag = Play.All("_shape(Clone)")[1];
+        Assert.Equal(4, drag.GetComponent<PolygonCollider2D>().points.Length);
+        Assert.False(drag.GetComponent<Rigidbody2D>().isKinematic);
+        Assert.Equal(8, drag.layer);
+        Assert.Equal("2/5", Play.Text("_objects"));
+        Play.Stroke(0, 8, 2, 8, 4, 8);
+        Mesh next = Play.All("_shape(Clone)")[2].GetComponent<SkinnedMeshRenderer>().sharedMesh;
+        Assert.Equal(6, next.vertices.Length);
+        Assert.Equal(12, next.triangles.Length);
     }
 
     [Fact]
@@ -158,9 +169,11 @@ public class LevelTests
 
         Play.Send("_liner", "jumpButton");
         Assert.Equal(10, Play.Get<Rigidbody2D>("Player").velocity.y);
+        Play.Send("_liner", "pauseGame");
         Play.Send("_liner", "exitButton");
         Play.Frames(1);
         Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]

@@ -133,10 +133,12 @@ public class MechanicsTests
     {
         Play.Fresh();
         Play.Load(0);
-        for (int k = 0; k < 11; k++) Play.Stroke(-20, 2 * k - 8, -18, 2 * k - 8, -16, 2 * k - 8);
+        Play.Stroke(-20, -8, -19.6f, -8);
+        for (int k = 1; k < 11; k++) Play.Stroke(-20, 2 * k - 8, -18, 2 * k - 8, -16, 2 * k - 8);
         GameObject[] shapes = Play.All("_shape(Clone)");
         Assert.Equal(10, shapes.Length);
-        Assert.All(shapes, shape => Assert.Equal(6, shape.GetComponent<PolygonCollider2D>().points.Length));
+        Assert.Equal(4, shapes[0].GetComponent<PolygonCollider2D>().points.Length);
+        Assert.All(shapes.Skip(1), shape => Assert.Equal(6, shape.GetComponent<PolygonCollider2D>().points.Length));
         Assert.All(shapes, shape => Assert.False(shape.GetComponent<Rigidbody2D>().isKinematic));
         Assert.All(shapes, shape => Assert.Equal(8, shape.layer));
     }
