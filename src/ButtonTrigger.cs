@@ -7,12 +7,13 @@ public class ButtonTrigger : MonoBehaviour {
 	public GameObject jointBreak;
 	public GameObject hingeMotor;
 	bool done=false;//ändert sich sobald Aktion ausgelöst ist zu true
+	bool played=false;//true once the Animation fallback has played
 
 	
 
 	/// <summary>
 	/// Only colliders tagged "Button" act; the joint break and the Animation fallback each fire
-	/// once, guarded by done.
+	/// once, guarded by done and played.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D other){
 		
@@ -53,9 +54,9 @@ public class ButtonTrigger : MonoBehaviour {
 				}
 					
 			} else {
-				if (!done){
+				if (!played){
 					myTarget.GetComponent<Animation>().Play ();	
-				done = true;
+				played = true;
 				}
 			}
 		}

@@ -22,8 +22,8 @@ public class FlugplatteWippen : MonoBehaviour {
 
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called once per physics step, so the force is the same at any frame rate
+	void FixedUpdate () {
 
 
 		if (!Mathf.Approximately (transform.position.y, wantedHeight)) {

@@ -30,13 +30,14 @@ public class MechanicsTests
 
         Play.Load(2);
         ButtonTrigger button = Play.Get<ButtonTrigger>("_buttonTrigger");
-        button.jointBreak = null;
         button.myTarget = Play.Find("_ground");
         Animation animation = button.myTarget.AddComponent<Animation>();
         Engine.Trigger(Play.Find("_danger"), Play.Find("_buttonTrigger"));
         Assert.False(animation.isPlaying);
         Engine.Trigger(Play.Find("_buttonTrigger"), Play.Find("_box"));
         Assert.True(animation.isPlaying);
+        Play.Frames(1);
+        Assert.Null(Play.Get<Joint2D>("_rope"));
     }
 
     [Fact]
@@ -67,6 +68,10 @@ public class MechanicsTests
         Rigidbody2D platform = Play.Get<Rigidbody2D>("_platform");
         Play.Frames(1);
         Assert.Equal(2, platform.velocity.y, 3);
+        Play.Send("_liner", "pauseGame");
+        Play.Frames(1);
+        Assert.Equal(2, platform.velocity.y, 3);
+        Play.Send("_liner", "pauseGame");
 
         Engine.LoadScene(2);
         Play.Get<FlugplatteWippen>("_platform").yStable = Play.Get<FlugplatteWippen>("_platform").xStable = true;
