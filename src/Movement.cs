@@ -68,9 +68,6 @@ public class Movement : MonoBehaviour {
             moveLeft = Input.GetKey(KeyCode.A);
         }
         
-        // GetKeyDown read inside FixedUpdate can miss presses that fall between physics steps.
-        jumpUp = Input.GetKeyDown(KeyCode.W);
-
         float diff = 1.1f;
 
         // Probe points sit 1.1 units out from the centre on each side.
@@ -105,6 +102,7 @@ public class Movement : MonoBehaviour {
         if (jumpUp )
         {
                 jump();
+                jumpUp = false;
         }
 
 
@@ -117,6 +115,14 @@ public class Movement : MonoBehaviour {
 
     }
 
+
+    // GetKeyDown holds for one rendered frame only, so the press is kept until the next physics
+    // step; presses while the game is paused are not kept.
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.W) && Time.timeScale > 0)
+            jumpUp = true;
+    }
 
     public void jump()
     {
