@@ -24,9 +24,9 @@ public class Chip : MonoBehaviour {
 		hingeVelo=Mathf.Abs (Mathf.CeilToInt(wheelHinge.jointSpeed*10f))/10f;
 
 
-		// Exactly at minimumVelocity both checks pass, so the state can flip on every step there.
+		// Exactly at minimumVelocity the engine turns on and stays on.
 		if (status == true) {
-						if (Mathf.Abs(hingeVelo) <= minimumVelocity) {
+						if (Mathf.Abs(hingeVelo) < minimumVelocity) {
 								turnOff ();
 						} 
 				} else {
