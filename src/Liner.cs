@@ -309,10 +309,10 @@ public class Liner : MonoBehaviour {
             tempDotCount = 0;
 
             rechtsTemp.Reverse(); //Umgedreht hinzufügen, aus dem Grund das alle Punkte im uhrzeigersinn gesetzt werden müssen, um lauffähig zu sein.
-            // Collider points 2 and 1 are the first right and left vertices; adding them closes
+            // Vertices 2 and 1 are the first right and left vertices; adding them closes
             // the outline back at the start.
-            rechtsTemp.Add(colliderPoints.ElementAt(2));
-            rechtsTemp.Add(colliderPoints.ElementAt(1));
+            rechtsTemp.Add(allverts.ElementAt(2));
+            rechtsTemp.Add(allverts.ElementAt(1));
 
             colliderPoints.AddRange(rechtsTemp);
 
@@ -430,8 +430,8 @@ public class Liner : MonoBehaviour {
     }
 
     /// <summary>
-    /// A new mesh is built from the whole lists on each added point, so the shape shows up live
-    /// while drawing.
+    /// The stroke's mesh is rebuilt from the whole lists on each added point, so the shape shows up
+    /// live while drawing.
     /// </summary>
     void meshingLine()
     {
@@ -439,7 +439,7 @@ public class Liner : MonoBehaviour {
         uvs = alluvs.ToArray();
         tris = alltris.ToArray();
 
-        Mesh mesh = new Mesh();
+        Mesh mesh = tempDotCount == 1 ? new Mesh() : tempParent.GetComponent<SkinnedMeshRenderer>().sharedMesh;
         // The mesh is assigned before it is filled; the vertices must be set before the triangles
         // that point at them.
         tempParent.GetComponent<SkinnedMeshRenderer>().sharedMesh = mesh;

@@ -318,8 +318,8 @@ public class MenuLiner : MonoBehaviour
 
             rechtsTemp.Reverse();
             // Repeats the first pair at the end of the outline so the collider closes on itself.
-            rechtsTemp.Add(colliderPoints.ElementAt(2));
-            rechtsTemp.Add(colliderPoints.ElementAt(1));
+            rechtsTemp.Add(allverts.ElementAt(2));
+            rechtsTemp.Add(allverts.ElementAt(1));
 
 
             colliderPoints.AddRange(rechtsTemp);
@@ -401,15 +401,15 @@ public class MenuLiner : MonoBehaviour
 
 
 	/// <summary>
-	/// Builds a new Mesh every call from the full accumulated lists, so the cost grows with stroke
-	/// length.
+	/// Rebuilds the stroke's Mesh every call from the full accumulated lists, so the cost grows with
+	/// stroke length.
 	/// </summary>
 	void meshingLine() {
 		verts = allverts.ToArray();
 		uvs = alluvs.ToArray();
 		tris = alltris.ToArray();
 		
-		Mesh mesh = new Mesh();
+		Mesh mesh = tempDotCount == 1 ? new Mesh() : tempParent.GetComponent<SkinnedMeshRenderer>().sharedMesh;
 		
 		
 		// The mesh is assigned before it is filled; it is the same object either way.
