@@ -145,9 +145,6 @@ public class levelData : MonoBehaviour
 		XmlWriter w;
 		XmlWriterSettings wSettings = new XmlWriterSettings();
 		wSettings.Indent = true;
-		// XmlWriter.Create opens and truncates saves.xml straight away. The document must be saved
-		// to w before Close, or the file is left empty.
-		w = XmlWriter.Create(rootFolder + "/Container/saves.xml", wSettings);
 
 		// Only this level's node is decoded, worked on in plain text, then encoded again before
 		// saving. The other levels stay encoded in memory.
@@ -165,6 +162,8 @@ public class levelData : MonoBehaviour
 		//SAVE
 		checkXML.doc = schlussel64CHIFFshort(checkXML.doc);
 
+		// XmlWriter.Create truncates saves.xml, so it is opened only once the node has been read.
+		w = XmlWriter.Create(rootFolder + "/Container/saves.xml", wSettings);
 		checkXML.doc.Save(w);
 		w.Close();
 
@@ -201,9 +200,6 @@ public class levelData : MonoBehaviour
 		XmlWriter w;
 		XmlWriterSettings wSettings = new XmlWriterSettings();
 		wSettings.Indent = true;
-		// This opens saves.xml for writing before anything is read. Any exception before Save
-		// leaves the file truncated.
-		w = XmlWriter.Create(rootFolder + "/Container/saves.xml", wSettings);
 
 		//adding triangles
 		float curTri = 0;
@@ -223,7 +219,7 @@ public class levelData : MonoBehaviour
 		float xmlRate3Float = float.Parse(curLevelXml.SelectSingleNode("rate3").InnerText);
 		
 		// A rating counts as already earned when its stored value equals levelIndex times 1, 2 or
-		// 3. For level 0 all three products are 0, so the ratings always read as earned.
+		// 3. The stored default is 999, so for level 0 too a rating reads as earned only once written.
 		bool rate1won = (levelIndex*1 == float.Parse(curLevelXml.SelectSingleNode("rate1").InnerText) );
 		bool rate2won = (levelIndex*2 == float.Parse(curLevelXml.SelectSingleNode("rate2").InnerText) );
 		bool rate3won = (levelIndex*3 == float.Parse(curLevelXml.SelectSingleNode("rate3").InnerText) );
@@ -314,6 +310,8 @@ public class levelData : MonoBehaviour
 
 		//save
 		checkXML.doc = schlussel64CHIFFshort(checkXML.doc);
+		// saves.xml is opened for writing, and so truncated, only after everything has been read.
+		w = XmlWriter.Create(rootFolder + "/Container/saves.xml", wSettings);
 		checkXML.doc.Save(w);
 		w.Close();
 
@@ -343,7 +341,6 @@ public class levelData : MonoBehaviour
 		XmlWriter w;
 		XmlWriterSettings wSettings = new XmlWriterSettings();
 		wSettings.Indent = true;
-		w = XmlWriter.Create(rootFolder + "/Container/saves.xml", wSettings);
 
 		// Expects level ids 0 to Count-1 to be present in the document. A missing id makes
 		// curLevelXml null.
@@ -360,6 +357,7 @@ public class levelData : MonoBehaviour
 		// The reset values, shifted by the chiffre above, are base64-encoded here, as every other
 		// writer encodes them.
 		checkXML.doc = schlussel64(checkXML.doc);
+		w = XmlWriter.Create(rootFolder + "/Container/saves.xml", wSettings);
 		checkXML.doc.Save(w);
 		w.Close();
 
