@@ -129,7 +129,7 @@ public class levelManager : MonoBehaviour {
         // Started by method name, so renaming loadScreensSnap silently stops the preview from
         // loading.
         StartCoroutine("loadScreensSnap");
-        if(infos.ElementAt(highlightedIndex) != null) 
+        if(infos.ElementAt(offsetIndex) != null) 
         {
             
             infoOBJ.GetComponent<Text>().text = infos.ElementAt(offsetIndex); 
