@@ -99,14 +99,12 @@ public static class EncryptionHelper
         {
             string result = string.Empty;
             int x = 0;
-            char c;
             foreach(char ch in text)
             {
-                c = ch;
-                int code = (int)c;
+                int code = ch;
                 // Shift each character by the matching key character, cycling through the key;
                 // with "1" (49) and key char "A" (65) the result is 114.
-                code += (int)key[x];
+                code += key[x];
                 // Wraps by 255, not 256, so decryptChiffre must use the same modulus. Inputs above
                 // char 255 still yield codes over 255.
                 if(code > 255)
@@ -136,12 +134,10 @@ public static class EncryptionHelper
         {
             string result = string.Empty;
             int x = 0;
-            char c;
             foreach(char ch in text)
             {
-                c = ch;
-                int code = (int)c;
-                code -= (int)key[x];
+                int code = ch;
+                code -= key[x];
                 // Reverses the 255 wrap, e.g. a code of 10 with key 65 gives -55, then 200.
                 if(code < 0)
                 {

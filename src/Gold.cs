@@ -46,7 +46,7 @@ public class Gold : MonoBehaviour {
 			liner.updateStats();	
 			
 			if(particles!=null){
-				GameObject particlesGO=(GameObject)Instantiate(particles, transform.position, Quaternion.identity);
+				GameObject particlesGO=Instantiate(particles, transform.position, Quaternion.identity);
 				Destroy(particlesGO,2);
 			} 
 			// Hidden and inert right away, but destroyed one second later so the particles can
@@ -63,7 +63,7 @@ public class Gold : MonoBehaviour {
 			done=true;	
 
 			if(particles!=null){
-				GameObject particlesGO=(GameObject)Instantiate(particles, transform.position, Quaternion.identity);
+				GameObject particlesGO=Instantiate(particles, transform.position, Quaternion.identity);
 				Destroy(particlesGO,2);
 			} 
 			transform.GetComponent<SpriteRenderer>().enabled=false;
@@ -82,7 +82,7 @@ public class Gold : MonoBehaviour {
 			done=true;	
 
 			if(particles!=null){
-				GameObject particlesGO=(GameObject)Instantiate(particles, transform.position, Quaternion.identity);
+				GameObject particlesGO=Instantiate(particles, transform.position, Quaternion.identity);
 				Destroy(particlesGO,2);
 			} 
 			transform.GetComponent<SpriteRenderer>().enabled=false;

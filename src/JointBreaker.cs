@@ -14,7 +14,7 @@ public class JointBreaker : MonoBehaviour {
 			if (instancedGO != null) {
 
 
-			GameObject go=(GameObject)Instantiate(instancedGO, Vector3.zero, Quaternion.identity);
+			GameObject go=Instantiate(instancedGO, Vector3.zero, Quaternion.identity);
 			
 				
 				go.transform.position=transform.position;

@@ -251,7 +251,7 @@ public class MenuLiner : MonoBehaviour
     { 
         drawing = true;
 
-        tempParent = Instantiate(parent, new Vector3(screenPoint.x, screenPoint.y, 0), Quaternion.identity) as GameObject;
+        tempParent = Instantiate(parent, new Vector3(screenPoint.x, screenPoint.y, 0), Quaternion.identity);
 
         newPointAt(new Vector3(screenPoint.x, screenPoint.y, 0));
     }
@@ -443,11 +443,11 @@ public class MenuLiner : MonoBehaviour
         GameObject tempBone;
         GameObject tempBonePapa;
         List<Transform> tempTransformList = new List<Transform>();
-        tempBonePapa = Instantiate(boneObject, Vector3.zero, Quaternion.identity) as GameObject; tempBonePapa.name = "boneParent";
+        tempBonePapa = Instantiate(boneObject, Vector3.zero, Quaternion.identity); tempBonePapa.name = "boneParent";
 
         for (int i = 0; i < gp.Count - 1; i++)
         {
-           tempBone = Instantiate(boneObject, gp.ElementAt(i), Quaternion.identity) as GameObject;
+           tempBone = Instantiate(boneObject, gp.ElementAt(i), Quaternion.identity);
             tempBone.name = "bone_" + i;
             tempBone.transform.parent = tempBonePapa.transform;
             tempTransformList.Add(tempBone.transform);

@@ -170,7 +170,7 @@ public class Movement : MonoBehaviour {
                 foreach (ContactPoint2D cp in other.contacts)
                 {
                     Vector2 current = cp.point;
-                    GameObject contactParticle = Instantiate(contactPrefab, new Vector3(current.x, current.y, 0), Quaternion.identity) as GameObject;
+                    GameObject contactParticle = Instantiate(contactPrefab, new Vector3(current.x, current.y, 0), Quaternion.identity);
                     Color partColor = other.gameObject.GetComponent<SpriteRenderer>().color;
                     contactParticle.GetComponent<ParticleSystem>().startColor = partColor;
 

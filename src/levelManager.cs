@@ -124,7 +124,7 @@ public class levelManager : MonoBehaviour {
     public void selectLevel(int index)
     {
         highlightedIndex = index;
-        int offsetIndex = Mathf.CeilToInt(index - 2);
+        int offsetIndex = index - 2;
         levelsOBJ.transform.GetChild(offsetIndex).GetComponent<Button>().Select();
         // Started by method name, so renaming loadScreensSnap silently stops the preview from
         // loading.
@@ -195,7 +195,7 @@ public class levelManager : MonoBehaviour {
             else
             {
                 // skip vorbereiten
-                GameObject schloss = (GameObject)Instantiate(SchlossPrefab, new Vector3(0,0), Quaternion.identity);
+                GameObject schloss = Instantiate(SchlossPrefab, new Vector3(0,0), Quaternion.identity);
                 // Parented to the level button and offset 25 units to the right inside it; the
                 // lock is only drawn and the button is left unchanged.
                 schloss.transform.SetParent(levelsOBJ.transform.GetChild(x));
@@ -297,7 +297,7 @@ public class levelManager : MonoBehaviour {
     public IEnumerator loadScreensSnap() {
 
 
-        int offsetIndex = Mathf.CeilToInt(highlightedIndex - 2);
+        int offsetIndex = highlightedIndex - 2;
 
         bool snap = true;
         // The won checkmark decides which branch runs.
