@@ -14,14 +14,13 @@ public static class EncryptionHelper
     /// </summary>
     public static string Encrypt(string clearText, string pass)
     {
-        string EncryptionKey = pass;
         byte[] clearBytes = Encoding.Unicode.GetBytes(clearText); // using unicode
 
         using (Aes encryptor = Aes.Create())
         {
             // The same fixed salt and password give the same key and IV on every call, so equal
             // inputs always give equal ciphertext, which Decrypt depends on to reverse it.
-            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(EncryptionKey, Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
+            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(pass, Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
             // Key is read before IV from one derive stream; Decrypt must read in the same order
             // and sizes, 32 then 16 bytes.
             encryptor.Key = pdb.GetBytes(32);
@@ -47,13 +46,12 @@ public static class EncryptionHelper
     /// </summary>
     public static string Decrypt(string cipherText, string pass)
     {
-        string EncryptionKey = pass;
         // Restores "+" that turns into a space when base64 passes through URL-style decoding.
         cipherText = cipherText.Replace(" ", "+");
         byte[] cipherBytes = Convert.FromBase64String(cipherText);
         using (Aes encryptor = Aes.Create())
         {
-            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(EncryptionKey, Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
+            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(pass, Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
             encryptor.Key = pdb.GetBytes(32);
             encryptor.IV = pdb.GetBytes(16);
             using (MemoryStream ms = new MemoryStream())

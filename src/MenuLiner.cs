@@ -266,8 +266,7 @@ public class MenuLiner : MonoBehaviour
     {
 
         resetTank();
-        float distance;
-        distance = (gp.First() - gp.Last()).magnitude;
+        float distance = (gp.First() - gp.Last()).magnitude;
 
 		
         // A single tap becomes a falling circle that is destroyed after one second. It does not

@@ -86,15 +86,13 @@ public class Movement : MonoBehaviour {
         {
             PRB.AddTorque(-3.5f);
             // A negative X scale mirrors the sprite to face left.
-            Vector2 flipped = new Vector2(startScale, startScale);
-            transform.localScale = flipped;
+            transform.localScale = new Vector2(startScale, startScale);
             PRB.velocity = new Vector2(normalSpeed, PRB.velocity.y);
         }
         else if (moveLeft && !leftWall)
         {
             PRB.AddTorque(3.5f);
-            Vector2 flipped = new Vector2(-startScale, startScale);
-            transform.localScale = flipped;
+            transform.localScale = new Vector2(-startScale, startScale);
             PRB.velocity = new Vector2(-normalSpeed, PRB.velocity.y);
         }
 
@@ -143,7 +141,7 @@ public class Movement : MonoBehaviour {
         }
         else if (jumpCount == 1)
         {
-            PRB.velocity = new Vector2(PRB.velocity.x, 0); ;
+            PRB.velocity = new Vector2(PRB.velocity.x, 0);
             Vector2 jumpForceWeight = 10f * gravityVector;
             PRB.AddForce(jumpForceWeight, ForceMode2D.Impulse);
             PRB.AddTorque(-50);

@@ -299,9 +299,8 @@ public class levelManager : MonoBehaviour {
 
         int offsetIndex = highlightedIndex - 2;
 
-        bool snap = true;
         // The won checkmark decides which branch runs.
-        snap = levelsOBJ.transform.GetChild(offsetIndex).gameObject.transform.Find("_checker").GetComponent<Image>().enabled;
+        bool snap = levelsOBJ.transform.GetChild(offsetIndex).gameObject.transform.Find("_checker").GetComponent<Image>().enabled;
         if (checkXML.android && snap)
         {
             string directorySnap = "file://" + Application.persistentDataPath + "/Container/snaps/" + "snap_of_level_index_" + offsetIndex + ".png";
@@ -311,8 +310,7 @@ public class levelManager : MonoBehaviour {
             // Resources.Load returns null for a missing texture, and tex.width then throws, so
             // every level needs a preview image.
             Texture2D tex = (Texture2D)Resources.Load("levelscreens/screen_index_" + offsetIndex + string.Empty );
-            Sprite sprite = new Sprite();
-            sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
             snapOBJ.GetComponent<Image>().sprite = sprite;
 
@@ -322,9 +320,8 @@ public class levelManager : MonoBehaviour {
 
 
             Texture2D tex = Resources.Load<Texture2D>("levelscreens/screen_index_" + offsetIndex + string.Empty);
-            Sprite sprite = new Sprite();
             Rect rect = snapOBJ.GetComponent<RectTransform>().rect;
-            sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             snapOBJ.GetComponent<Image>().sprite = sprite;
 
         }
