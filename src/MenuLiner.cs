@@ -179,14 +179,14 @@ public class MenuLiner : MonoBehaviour
         {
 
             Vector3 tempMainPosVec = gp.ElementAt(gp.Count - 2);
-            Vector3 sencondVec3 = gp.ElementAt(tempDotCount-1);
+            Vector3 secondVec3 = gp.ElementAt(tempDotCount-1);
 
             // The two cross products give opposite normals to the segment within the XY plane.
-            Vector3 dir = Vector3.Cross(sencondVec3 - tempMainPosVec, Vector3.forward);
-            Vector3 dir2 = Vector3.Cross(Vector3.forward, sencondVec3 - tempMainPosVec);
+            Vector3 dir = Vector3.Cross(secondVec3 - tempMainPosVec, Vector3.forward);
+            Vector3 dir2 = Vector3.Cross(Vector3.forward, secondVec3 - tempMainPosVec);
 
-            Vector3 points1 = dir.normalized * pointScale + sencondVec3 - tempParent.transform.position;
-            Vector3 points2 = dir2.normalized * pointScale + sencondVec3 - tempParent.transform.position;
+            Vector3 points1 = dir.normalized * pointScale + secondVec3 - tempParent.transform.position;
+            Vector3 points2 = dir2.normalized * pointScale + secondVec3 - tempParent.transform.position;
             points1.z = 0;
             points2.z = 0;
 

@@ -169,8 +169,8 @@ public class levelManager : MonoBehaviour {
         {
             //  check if a lvl is won
             
-            XmlNode moveXML = checkXML.doc.SelectSingleNode("//level[@id=" + x + "]");  //selects node with attribut with value  
-            String levelWon_string = moveXML.SelectSingleNode("won").InnerText;
+            XmlNode levelXML = checkXML.doc.SelectSingleNode("//level[@id=" + x + "]");  //selects node with attribut with value  
+            String levelWon_string = levelXML.SelectSingleNode("won").InnerText;
             levelWon_string = EncryptionHelper.decrypt64(levelWon_string);
             levelWon_string = EncryptionHelper.decryptChiffre(levelWon_string, checkXML.pw);
 
@@ -204,7 +204,7 @@ public class levelManager : MonoBehaviour {
 
             // rating
 
-            string rateString1 = moveXML.SelectSingleNode("rate1").InnerText;
+            string rateString1 = levelXML.SelectSingleNode("rate1").InnerText;
             rateString1 = EncryptionHelper.decrypt64(rateString1);
             rateString1 = EncryptionHelper.decryptChiffre(rateString1, checkXML.pw);
             // Star n counts as earned when its decrypted value equals x*n as text. For level 4 the
@@ -215,7 +215,7 @@ public class levelManager : MonoBehaviour {
                 levelsOBJ.transform.GetChild(x).gameObject.transform.GetChild(2).transform.GetChild(0).transform.GetComponent<Image>().color = onBlue;
             }
 
-            string rateString2 = moveXML.SelectSingleNode("rate2").InnerText;
+            string rateString2 = levelXML.SelectSingleNode("rate2").InnerText;
             rateString2 = EncryptionHelper.decrypt64(rateString2);
             rateString2 = EncryptionHelper.decryptChiffre(rateString2, checkXML.pw);
             if (rateString2 == string.Empty + x*2)
@@ -223,7 +223,7 @@ public class levelManager : MonoBehaviour {
                 levelsOBJ.transform.GetChild(x).gameObject.transform.GetChild(2).transform.GetChild(1).transform.GetComponent<Image>().color = onBlue;
             }
 
-            string rateString3 = moveXML.SelectSingleNode("rate3").InnerText;
+            string rateString3 = levelXML.SelectSingleNode("rate3").InnerText;
             rateString3 = EncryptionHelper.decrypt64(rateString3);
             rateString3 = EncryptionHelper.decryptChiffre(rateString3, checkXML.pw);
             if (rateString3 == string.Empty  + x*3)

@@ -38,31 +38,31 @@ public class wonManager : MonoBehaviour {
         }
 
         // query the saved stats.
-        XmlNode moveXML = checkXML.doc.SelectSingleNode("//level[@id=" + wonIndex + "]");  //selects node with attribut with value       
+        XmlNode levelXML = checkXML.doc.SelectSingleNode("//level[@id=" + wonIndex + "]");  //selects node with attribut with value       
 
         // show check mark
-        String levelWon_string = moveXML.SelectSingleNode("won").InnerText; // selects child of moveXML
+        String levelWon_string = levelXML.SelectSingleNode("won").InnerText; // selects child of levelXML
         levelWon_string = EncryptionHelper.decrypt64(levelWon_string);
         levelWon_string = EncryptionHelper.decryptChiffre(levelWon_string, checkXML.pw);
 
         // saved achivements 
-        String levelTime_string = moveXML.SelectSingleNode("time").InnerText;
+        String levelTime_string = levelXML.SelectSingleNode("time").InnerText;
         levelTime_string = EncryptionHelper.decrypt64(levelTime_string);
         levelTime_string = EncryptionHelper.decryptChiffre(levelTime_string, checkXML.pw);
-        String levelObject_string = moveXML.SelectSingleNode("objects").InnerText;
+        String levelObject_string = levelXML.SelectSingleNode("objects").InnerText;
         levelObject_string = EncryptionHelper.decrypt64(levelObject_string);
         levelObject_string = EncryptionHelper.decryptChiffre(levelObject_string, checkXML.pw);
-        String triesSoFar = moveXML.SelectSingleNode("tries").InnerText;
+        String triesSoFar = levelXML.SelectSingleNode("tries").InnerText;
         triesSoFar = EncryptionHelper.decrypt64(triesSoFar);
         triesSoFar = EncryptionHelper.decryptChiffre(triesSoFar, checkXML.pw);
 
-        string rateString1 = moveXML.SelectSingleNode("rate1").InnerText;
+        string rateString1 = levelXML.SelectSingleNode("rate1").InnerText;
         rateString1 = EncryptionHelper.decrypt64(rateString1);
         rateString1 = EncryptionHelper.decryptChiffre(rateString1, checkXML.pw);
-        string rateString2 = moveXML.SelectSingleNode("rate2").InnerText;
+        string rateString2 = levelXML.SelectSingleNode("rate2").InnerText;
         rateString2 = EncryptionHelper.decrypt64(rateString2);
         rateString2 = EncryptionHelper.decryptChiffre(rateString2, checkXML.pw);
-        string rateString3 = moveXML.SelectSingleNode("rate3").InnerText;
+        string rateString3 = levelXML.SelectSingleNode("rate3").InnerText;
         rateString3 = EncryptionHelper.decrypt64(rateString3);
         rateString3 = EncryptionHelper.decryptChiffre(rateString3, checkXML.pw);
 
