@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Turns a mouse or touch stroke into a triangle-strip mesh and a matching polygon collider on a
